@@ -46,6 +46,8 @@ public class Init : MonoBehaviour
         }
         else
             FB.ActivateApp();
+
+        NoticeInAnHour();
     }
 
     private void Start()

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using UnityEngine.Purchasing;
@@ -7,8 +8,8 @@ using UnityEngine.Purchasing;
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Each test starts as a fresh launch: the last app has quit, the prefs are empty, the store is unpaid, and what
-/// the game logs is kept in log.
+/// Each test starts as a fresh install: the last app has quit, the prefs are empty, the store is unpaid, the
+/// language is none of the listed ones, and what the game logs is kept in log.
 /// </summary>
 public abstract class GameTest
 {
@@ -20,7 +21,27 @@ public abstract class GameTest
         PlayerPrefs.DeleteAll();
         Engine.Scenes.Clear();
         Store.paid = false;
-        IAPManager.m_StoreController = null;
+        CultureInfo.CurrentUICulture = CultureInfo.InvariantCulture;
         Console.SetOut(log);
+    }
+
+    /// <summary>
+    /// Launches the app as the start does, after the last launch has quit.
+    /// </summary>
+    protected static void Launch()
+    {
+        Engine.Quit();
+        IAPManager.m_StoreController = null;
+        Scenes.Launch();
+    }
+
+    /// <summary>
+    /// Launches with consent stored and plays on into the game scene.
+    /// </summary>
+    protected static void Play()
+    {
+        Init.valueGDPR = 1;
+        Launch();
+        Engine.Run(3.1f);
     }
 }
