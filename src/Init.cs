@@ -265,10 +265,12 @@ public class Init : MonoBehaviour
     }
 
     /// <summary>
-    /// Button handlers: save the choice, then start ads and the async load.
+    /// Button handlers: save the choice, then start ads and the async load. Once a choice is
+    /// stored, further taps while the scene loads are ignored.
     /// </summary>
     public void yesGDPR()
     {
+        if (valueGDPR == 1 || valueGDPR == 2) return;
         valueGDPR = 1;
         PlayerPrefs.Save();
         startGame(true, 2);
@@ -276,6 +278,7 @@ public class Init : MonoBehaviour
 
     public void noGDPR()
     {
+        if (valueGDPR == 1 || valueGDPR == 2) return;
         valueGDPR = 2;
         PlayerPrefs.Save();
         startGame(false, 2);
@@ -362,7 +365,7 @@ public class Init : MonoBehaviour
         else if (Application.systemLanguage == SystemLanguage.Romanian)
         {
             agreement.GetComponent<Text>().text = "Fiind de acord, confirmați că aveți peste 16 ani și că doriți o experiență privind reclamele personalizată. Aflați mai multe.";
-            yes.GetComponent<Text>().text = "TAIP, SUTINKU";
+            yes.GetComponent<Text>().text = "DA, SUNT DE ACORD";
             no.GetComponent<Text>().text = "Nu, mulțumesc";
         }
         else if (Application.systemLanguage == SystemLanguage.SerboCroatian)
