@@ -96,7 +96,7 @@ public class ManagerColor : MonoBehaviour
                 }
             }
         }
-        check1();
+        disable_last_toggle();
     }
 
     public void blackToggleClick(bool arg) {
@@ -119,7 +119,7 @@ public class ManagerColor : MonoBehaviour
                 }
             }
         }
-        check1();
+        disable_last_toggle();
     }
 
     public void caynToggleClick(bool arg) {
@@ -142,7 +142,7 @@ public class ManagerColor : MonoBehaviour
                 }
             }
         }
-        check1();
+        disable_last_toggle();
     }
 
     public void magentaToggleClick(bool arg) {
@@ -165,7 +165,7 @@ public class ManagerColor : MonoBehaviour
                 }
             }
         }
-        check1();
+        disable_last_toggle();
     }
 
     public void redToggleClick(bool arg) {
@@ -188,7 +188,7 @@ public class ManagerColor : MonoBehaviour
                 }
             }
         }
-        check1();
+        disable_last_toggle();
     }
 
     public void yellowToggleClick(bool arg) {
@@ -212,7 +212,7 @@ public class ManagerColor : MonoBehaviour
                 }
             }
         }
-        check1();
+        disable_last_toggle();
     }
 
     public void greenToggleClick(bool arg) {
@@ -236,7 +236,7 @@ public class ManagerColor : MonoBehaviour
                 }
             }
         }
-        check1();
+        disable_last_toggle();
     }
 
     public void grayToggleClick(bool arg) {
@@ -260,22 +260,22 @@ public class ManagerColor : MonoBehaviour
                 }
             }
         }
-        check1();
+        disable_last_toggle();
     }
 
 
-    void check1() {
-        int al = 0;
-        if (!blueToggle.isOn) { al++; }
-        if (!blackToggle.isOn) { al++; }
-        if (!caynToggle.isOn) { al++; }
-        if (!magentaToggle.isOn) { al++; }
-        if (!redToggle.isOn) { al++; }
-        if (!yellowToggle.isOn) { al++; }
-        if (!greenToggle.isOn) { al++; }
-        if (!grayToggle.isOn) { al++; }
+    void disable_last_toggle() {
+        int offCount = 0;
+        if (!blueToggle.isOn) { offCount++; }
+        if (!blackToggle.isOn) { offCount++; }
+        if (!caynToggle.isOn) { offCount++; }
+        if (!magentaToggle.isOn) { offCount++; }
+        if (!redToggle.isOn) { offCount++; }
+        if (!yellowToggle.isOn) { offCount++; }
+        if (!greenToggle.isOn) { offCount++; }
+        if (!grayToggle.isOn) { offCount++; }
 
-        if (al == 7) {
+        if (offCount == 7) {
             if (blueToggle.isOn) { blueToggle.enabled = false; }
             if (blackToggle.isOn) { blackToggle.enabled = false; }
             if (caynToggle.isOn) { caynToggle.enabled = false; }
