@@ -18,7 +18,7 @@ public class Init : MonoBehaviour
     private GameObject yes, no;
 
     private AsyncOperation asyncScene;
-    private string[] array = new string[] {"( ͡° ͜ʖ ͡°)" ,"( ͡°╭͜ʖ╮͡° )", "¯(ツ)_/¯", "ʕ•ᴥ•ʔ", "(づ｡◕‿‿◕｡)づ", "(｡◕‿◕｡)",
+    private string[] emoticons = new string[] {"( ͡° ͜ʖ ͡°)" ,"( ͡°╭͜ʖ╮͡° )", "¯(ツ)_/¯", "ʕ•ᴥ•ʔ", "(づ｡◕‿‿◕｡)づ", "(｡◕‿◕｡)",
         "◉_◉", "｡◕‿‿◕｡", "(●̮̮̃●̃)", "٩(͡๏̯͡๏)۶", "٩(-̮̮̃•̃)۶", "٩(͡๏̯͡๏)۶"};
     
     /// <summary>
@@ -190,14 +190,14 @@ public class Init : MonoBehaviour
                 TimeSpan deliverTime = TimeSpan.FromMilliseconds(DateTime.Now.Millisecond) + TimeSpan.FromHours(1);
  
                 // A fixed Id of 2 means repeated calls share one notification id. Title, message
-                // and ticker are each picked at random from array.
+                // and ticker are each picked at random from emoticons.
                 NotificationParams param = new NotificationParams
                 {
                     Id = 2,
                     Delay = deliverTime,
-                    Title = array[UnityEngine.Random.Range(0,11)],
-                    Message = array[UnityEngine.Random.Range(0,11)],
-                    Ticker = array[UnityEngine.Random.Range(0,11)],
+                    Title = emoticons[UnityEngine.Random.Range(0,11)],
+                    Message = emoticons[UnityEngine.Random.Range(0,11)],
+                    Ticker = emoticons[UnityEngine.Random.Range(0,11)],
                     Sound = true,
                     Vibrate = true,
                     Vibration = new[] { 500, 500 },
@@ -213,7 +213,7 @@ public class Init : MonoBehaviour
                     RepeatInterval = TimeSpan.FromDays(1),
                 };
                 //Send notification with params.
-                int id = NotificationManager.SendCustom(param);
+                NotificationManager.SendCustom(param);
             }
         }
 }
