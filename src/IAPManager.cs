@@ -282,7 +282,7 @@ public class IAPManager : MonoBehaviour, IStoreListener
         GameManager.NoAdsButton.SetActive(false);
         GameManager.NoAdsButton2.SetActive(false);
 
-        AppodealAds.Unity.Api.Appodeal.hide(4);
+        AppodealAds.Unity.Api.Appodeal.hide(AppodealAds.Unity.Api.Appodeal.BANNER);
 
         var parameters = new Dictionary<string, object>();
         parameters["fb_content_id"] = "Purchase";
